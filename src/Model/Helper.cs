@@ -59,7 +59,7 @@ namespace CodeCheck.Model
 
                 // Blocks on the async call with .Result, so the caller's thread waits for the
                 // whole round trip and failures surface as AggregateException.
-                var response = client.PostAsync("https://api.openai.com/v1/chat/completions", content).Result;
+                var response = client.PostAsync(Environment.GetEnvironmentVariable("CODECHECK_OPENAI_URL") ?? "https://api.openai.com/v1/chat/completions", content).Result;
                 return response.Content.ReadAsStringAsync().Result;
             }
         }
@@ -72,7 +72,7 @@ namespace CodeCheck.Model
         {
             string username = "guest";
             string password = "<password>";
-            var uri = "mongodb+srv://" + username + ":" + password + "@codecheck.db.example/";
+            var uri = Environment.GetEnvironmentVariable("CODECHECK_MONGODB_URI") ?? "mongodb+srv://" + username + ":" + password + "@codecheck.db.example/";
             MongoClientSettings settings = MongoClientSettings.FromConnectionString(uri);
             settings.ServerApi = new ServerApi(ServerApiVersion.V1);
             var client = new MongoClient(settings);

@@ -69,7 +69,7 @@ namespace CodeCheck.Site
             // The remote zip name uses the lower-case district, so the input's casing does not
             // affect the URL.
             string zipFile = $"nyc_3dmodel_{community.ToLower()}.zip";
-            string url = $"https://www.nyc.gov/assets/planning/download/zip/data-maps/open-data/nyc-3d-model/{zipFile}";
+            string url = (Environment.GetEnvironmentVariable("CODECHECK_3DMODEL_URL") ?? "https://www.nyc.gov/assets/planning/download/zip/data-maps/open-data/nyc-3d-model/") + zipFile;
             string path = Path.Combine(folder, zipFile);
             string extractPath = Path.Combine(folder, community);
 

@@ -156,10 +156,10 @@ namespace CodeCheck.Site
           DA.SetData(1, bin);
           DA.SetDataList(2, coordinates);
           DA.SetDataList(3, zoningDistricts);
-          DA.SetDataList(4, specialDistricts);
-          DA.SetDataList(5, zoningMapNumber);
-          DA.SetData(6, commercialOverlay);
-          DA.SetData(7, limitedHeightDistrict);
+          DA.SetDataList(5, specialDistricts);
+          DA.SetDataList(7, zoningMapNumber);
+          DA.SetData(4, commercialOverlay);
+          DA.SetData(6, limitedHeightDistrict);
           DA.SetData(8, buildingClass);
           DA.SetData(9, communityDistrict);
           DA.SetData(10, numberOfBuildings);

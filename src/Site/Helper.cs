@@ -14,7 +14,7 @@ namespace CodeCheck.Site
     internal class Helper
     {
         public static readonly string subCategory = "1 : Site";
-        public static readonly string APIURL = "https://geoservice.planning.nyc.gov/geoservice/geoservice.svc/";
+        public static readonly string APIURL = Environment.GetEnvironmentVariable("CODECHECK_GEOSERVICE_URL") ?? "https://geoservice.planning.nyc.gov/geoservice/geoservice.svc/";
         /// <summary>
         /// An address pattern with groups for the house number, street, city, two-letter state and
         /// five-digit ZIP.
