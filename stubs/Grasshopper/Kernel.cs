@@ -25,8 +25,6 @@ namespace Grasshopper.Kernel
 
     public abstract class GH_DocumentObject
     {
-        protected GH_DocumentObject() { }
-
         protected GH_DocumentObject(string name, string nickname, string description, string category, string subCategory)
         {
             Name = name;
@@ -57,8 +55,6 @@ namespace Grasshopper.Kernel
     public abstract class GH_ActiveObject : GH_DocumentObject
     {
         private readonly List<KeyValuePair<GH_RuntimeMessageLevel, string>> messages = new List<KeyValuePair<GH_RuntimeMessageLevel, string>>();
-
-        protected GH_ActiveObject() { }
 
         protected GH_ActiveObject(string name, string nickname, string description, string category, string subCategory)
             : base(name, nickname, description, category, subCategory) { }
