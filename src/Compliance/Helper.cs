@@ -75,7 +75,7 @@ namespace CodeCheck.Compliance
         }
 
         /// <summary>
-        /// A story is a level whose LEVEL_IS_STRUCTURAL flag equals 1. The result is sorted by
+        /// A story is a level whose LEVEL_IS_BUILDING_STORY flag equals 1. The result is sorted by
         /// elevation, so indices line up with GetLevels order.
         /// </summary>
         public static List<Level> GetStories()
@@ -83,7 +83,7 @@ namespace CodeCheck.Compliance
             // Get floor levels in Revit file
             List<Level> stories = new FilteredElementCollector(doc).OfClass(typeof(Level)).OfType<Level>()
                 .Where(level => level.get_Parameter
-                (Autodesk.Revit.DB.BuiltInParameter.LEVEL_IS_STRUCTURAL).AsInteger() == 1).OrderBy(story => story.Elevation).ToList();
+                (Autodesk.Revit.DB.BuiltInParameter.LEVEL_IS_BUILDING_STORY).AsInteger() == 1).OrderBy(story => story.Elevation).ToList();
 
             return stories;
         }
@@ -155,7 +155,7 @@ namespace CodeCheck.Compliance
                     reports.Add("Error " + (errors.Count + 1) + ": " + s);
                     errors.Add("Error " + (errors.Count + 1) + ": " + s);
                 } // Check if the highest level has been designated the topmost level of the building
-                else if (stories[stories.Count - 1] == allLevels[allLevels.Count - 1])
+                else if (stories[stories.Count - 1].Name == allLevels[allLevels.Count - 1].Name)
                 {
                     string w = "Unable to determine building height. Add a non-story level for the ceiling of " + stories[stories.Count - 1].Name + ".";
                     reports.Add("Warning " + (warnings.Count + 1) + ": " + w);
@@ -181,6 +181,13 @@ namespace CodeCheck.Compliance
                         if (maxBldgHeight == "NP")
                         {
                             string e = "Buildings are not permitted in this site.";
+                            reports.Add("Error " + (errors.Count + 1) + ": " + e);
+                            errors.Add("Error " + (errors.Count + 1) + ": " + e);
+                        }
+                        // Check if state does not set limit on the building height
+                        else if (maxBldgHeight == "X")
+                        {
+                            string e = "X.";
                             reports.Add("Error " + (errors.Count + 1) + ": " + e);
                             errors.Add("Error " + (errors.Count + 1) + ": " + e);
                         }

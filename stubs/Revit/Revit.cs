@@ -1,7 +1,7 @@
 // A plain stand-in for Revit and Rhino.Inside.Revit (a CAD host and its bridge, not rebuilt here). It holds
 // only the types and members that CodeCheck's Compliance tab calls. The active document is the JSON file
-// named by the environment variable REVIT_DOCUMENT (see sample.json), else an empty one; elements are objects the document
-// holds, so the same element read twice is the same object.
+// named by the environment variable REVIT_DOCUMENT (see sample.json), else an empty one; like Revit, each collector hands
+// out new wrappers of the document's elements, so the same element read twice is not the same object.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,7 +16,7 @@ namespace Autodesk.Revit.DB
 {
     public enum BuiltInCategory { INVALID, OST_ProjectInformation, OST_Levels, OST_Floors, OST_Rooms }
 
-    public enum BuiltInParameter { PROJECT_ADDRESS, LEVEL_IS_STRUCTURAL, HOST_AREA_COMPUTED }
+    public enum BuiltInParameter { PROJECT_ADDRESS, LEVEL_IS_STRUCTURAL, LEVEL_IS_BUILDING_STORY, HOST_AREA_COMPUTED }
 
     public class ElementId
     {
@@ -52,6 +52,8 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Null when the element has no such parameter.</summary>
         public Parameter get_Parameter(BuiltInParameter parameter) => parameters.TryGetValue(parameter, out var p) ? p : null;
+
+        internal Element Wrap() => (Element)MemberwiseClone();
     }
 
     public class ProjectInfo : Element { }
@@ -101,7 +103,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// Reads a document: SiteLocation, ProjectAddress, Levels (Name, Elevation, Structural), Floors (Level,
+        /// Reads a document: SiteLocation, ProjectAddress, Levels (Name, Elevation, Structural, BuildingStory), Floors (Level,
         /// Type, Area) and Rooms (Name, Level, Perimeter, Area); floors and rooms name their level.
         /// </summary>
         internal static Document Load(string path)
@@ -114,6 +116,7 @@ namespace Autodesk.Revit.DB
             {
                 var level = doc.Add(new Level { Name = (string)l["Name"], Elevation = (double)l["Elevation"] }, BuiltInCategory.OST_Levels);
                 level.parameters[BuiltInParameter.LEVEL_IS_STRUCTURAL] = new Parameter((bool?)l["Structural"] == true ? 1 : 0);
+                level.parameters[BuiltInParameter.LEVEL_IS_BUILDING_STORY] = new Parameter((bool?)l["BuildingStory"] == true ? 1 : 0);
             }
             Func<JToken, Level> levelOf = token => doc.elements.OfType<Level>().First(level => level.Name == (string)token["Level"]);
             foreach (JToken f in json["Floors"] ?? new JArray())
@@ -133,7 +136,7 @@ namespace Autodesk.Revit.DB
     {
         private IEnumerable<Element> elements;
 
-        public FilteredElementCollector(Document document) { elements = document.elements; }
+        public FilteredElementCollector(Document document) { elements = document.elements.Select(e => e.Wrap()); }
 
         public FilteredElementCollector OfClass(Type type)
         {

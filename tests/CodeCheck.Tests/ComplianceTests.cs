@@ -55,15 +55,16 @@ namespace CodeCheck.Tests
             Assert.Contains("Error 1: Buildings are not permitted in this site.", Check(Sample, "ABH=NP", "AS=3"));
             Assert.Contains("Error 1: Stories are not permitted in this site.", Check(Sample, "ABH=40", "AS=NP"));
             Assert.Contains("Error 1: X.", Check(Sample, "ABH=40", "AS=X"));
+            Assert.Contains("Error 1: X.", Check(Sample, "ABH=X", "AS=3"));
         }
 
         [Fact]
         public void DocumentsWithoutAHeightOrStoriesAreReported()
         {
-            string noRoof = Write("{ \"Levels\": [ { \"Name\": \"Level 1\", \"Elevation\": 0, \"Structural\": true }, { \"Name\": \"Level 2\", \"Elevation\": 10, \"Structural\": true } ] }");
+            string noRoof = Write("{ \"Levels\": [ { \"Name\": \"Level 1\", \"Elevation\": 0, \"BuildingStory\": true }, { \"Name\": \"Level 2\", \"Elevation\": 10, \"BuildingStory\": true } ] }");
             Assert.Contains("Warning 1: Unable to determine building height. Add a non-story level for the ceiling of Level 2.", Check(noRoof, "AS=3"));
 
-            string noStories = Write("{ \"Levels\": [ { \"Name\": \"Site\", \"Elevation\": 0, \"Structural\": false } ] }");
+            string noStories = Write("{ \"Levels\": [ { \"Name\": \"Site\", \"Elevation\": 0, \"Structural\": true, \"BuildingStory\": false } ] }");
             Assert.Contains("Warning 1: No stories found but 1 levels found.", Check(noStories));
 
             string empty = Check(Write("{}"));
