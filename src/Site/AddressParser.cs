@@ -62,8 +62,9 @@ namespace CodeCheck.Site
 
                 DA.SetData(0, AddressNo);
                 DA.SetData(1, StreetName);
-                // The city group is sent to the Borough output unchanged, not as a borough code.
-                DA.SetData(2, City);
+                // The city group is sent to the Borough output unchanged, not as a borough code,
+                // except that a Manhattan address's city, New York, is sent as Manhattan.
+                DA.SetData(2, City.ToLower() == "new york" ? "Manhattan" : City);
                 DA.SetData(3, ZipCode);
             }
             else

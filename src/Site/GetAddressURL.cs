@@ -73,9 +73,8 @@ namespace CodeCheck.Site
                 return;
             }
 
-            // Parts are inserted as given with no URL encoding, so spaces or "&" in the street
-            // name reach the query unchanged.
-            DA.SetData(0, $"{Helper.APIURL}Function_1B?AddressNo={AddressNo}&StreetName={StreetName}&Borough={Borough}&ZipCode={ZipCode}&Key={key}");
+            // Parts are URL encoded, so spaces or "&" in the street name stay within their parameter.
+            DA.SetData(0, $"{Helper.APIURL}Function_1B?AddressNo={Uri.EscapeDataString(AddressNo)}&StreetName={Uri.EscapeDataString(StreetName)}&Borough={Uri.EscapeDataString(Borough)}&ZipCode={Uri.EscapeDataString(ZipCode)}&Key={key}");
         }
         public override GH_Exposure Exposure => GH_Exposure.tertiary;
         protected override Bitmap Icon => Properties.Resources.GetAddressURL;

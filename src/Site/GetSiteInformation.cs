@@ -108,9 +108,9 @@ namespace CodeCheck.Site
             coordinates.Add("N/A");
           }
 
-          List<string> zoningDistricts = null;
-          List<string> specialDistricts = null;
-          List<string> zoningMapNumber = null;
+          List<string> zoningDistricts = new List<string>();
+          List<string> specialDistricts = new List<string>();
+          List<string> zoningMapNumber = new List<string>();
           try
           {
             // The whole embedded CSV is decoded and scanned line by line on every solve.
@@ -147,8 +147,8 @@ namespace CodeCheck.Site
             return;
           }
 
-          // These lists stay null when no CSV row matched the BBL, and that case is not caught
-          // here.
+          // These lists stay empty when no CSV row matched the BBL.
+          if (zoningDistricts.Count == 0) { zoningDistricts.Add("N/A"); }
           if (specialDistricts.Count == 0) { specialDistricts.Add("N/A"); }
           if (zoningMapNumber.Count == 0) { zoningMapNumber.Add("N/A"); }
 

@@ -67,7 +67,7 @@ namespace CodeCheck.Site
             try
             {
               // Blocks the calling thread until the response arrives.
-              response = client.GetAsync(url).Result;
+              response = client.GetAsync(url).GetAwaiter().GetResult();
             }
             catch (HttpRequestException ex)
             {

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Net;
+using System.Text;
 using Grasshopper.Kernel;
 using Xunit;
 using static CodeCheck.Tests.Host;
@@ -28,7 +30,7 @@ namespace CodeCheck.Tests
         public void AddressParserSplitsAnAddress()
         {
             var parsed = Solve("Address Parser", "A", "120 Broadway, New York, NY 10271");
-            Assert.Equal(new object[] { "120", "Broadway", "New York", "10271" }, new[] { One(parsed, "N"), One(parsed, "S"), One(parsed, "B"), One(parsed, "Z") });
+            Assert.Equal(new object[] { "120", "Broadway", "Manhattan", "10271" }, new[] { One(parsed, "N"), One(parsed, "S"), One(parsed, "B"), One(parsed, "Z") });
 
             Assert.Equal("Invalid address format.", Assert.Single(Errors(Solve("Address Parser", "A", "Broadway"))));
             var elsewhere = Solve("Address Parser", "A", "1 Main Street, Newark, NJ 07102");
@@ -42,7 +44,7 @@ namespace CodeCheck.Tests
             SetKey(GeoserviceKey);
             string api = $"http://127.0.0.1:{GeoservicePort}/geoservice/geoservice.svc/";
 
-            Assert.Equal(api + "Function_1B?AddressNo=209&StreetName=Joralemon Street&Borough=Brooklyn&ZipCode=11201&Key=" + GeoserviceKey,
+            Assert.Equal(api + "Function_1B?AddressNo=209&StreetName=Joralemon%20Street&Borough=Brooklyn&ZipCode=11201&Key=" + GeoserviceKey,
                 One(Solve("URL (Address)", "N", "209", "S", "Joralemon Street", "B", "Brooklyn", "Z", "11201"), "U"));
             Assert.Equal(api + "Function_BBL?Borough=3&Block=140&Lot=1&Key=" + GeoserviceKey,
                 One(Solve("URL (BBL)", "B", Out(Solve("Borough Picker", "pick", "Brooklyn"), "Borough"), "K", 140, "L", 1), "U"));
@@ -107,6 +109,19 @@ namespace CodeCheck.Tests
         {
             SetKey(GeoserviceKey);
             Assert.Equal("Invalid location.", Assert.Single(Errors(Solve("Get Site Information", "U", Out(Solve("URL (BIN)", "BIN", 1234567), "U")))));
+
+            // A lot that Geoservice knows and the tax lot table lacks, such as a new one, has no zoning data.
+            var listener = new HttpListener();
+            string api = $"http://127.0.0.1:{FreePort()}/";
+            listener.Prefixes.Add(api);
+            listener.Start();
+            listener.GetContextAsync().ContinueWith(request => request.Result.Response.Close(Encoding.UTF8.GetBytes(
+                "{\"root\": null, \"display\": {\"out_bbl\": \"3002450099\", \"out_bin\": \"3999999\", \"out_rpad_bldg_class\": \"R4\", \"out_num_of_bldgs\": \"1\"}}"), false));
+            var newLot = Solve("Get Site Information", "U", api + "geoservice/geoservice.svc/Function_BIN?BIN=3999999&Key=" + GeoserviceKey);
+            listener.Stop();
+            Assert.Empty(Errors(newLot));
+            Assert.Equal("3002450099", One(newLot, "BBL"));
+            Assert.All(new[] { "ZD", "CO", "SD", "LHD", "ZN" }, nick => Assert.Equal("N/A", One(newLot, nick)));
 
             SetKey("wrong-key");
             Assert.Equal("Failed to retrieve geoservice data. Error: Unauthorized.", Assert.Single(Errors(Solve("Get Site Information", "U", Out(Solve("URL (BIN)", "BIN", 3001804), "U")))));
