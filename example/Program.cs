@@ -26,8 +26,6 @@ namespace CodeCheck.Example
     {
         private static int Main(string[] args)
         {
-            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             GH_ComponentServer server = Instances.ComponentServer;
             if (!server.LoadLibrary(Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CodeCheck.dll"))))
             {

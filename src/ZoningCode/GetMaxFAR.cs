@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -82,11 +83,11 @@ namespace CodeCheck.ZoningCode
                         // notes-option match; otherwise the standard FAR is used.
                         if (qualifying && notesOption == row[4])
                         {
-                            maxFAR = Convert.ToDouble(row[3]);
+                            maxFAR = Convert.ToDouble(row[3], CultureInfo.InvariantCulture);
                         }
                         else
                         {
-                            maxFAR = Convert.ToDouble(row[2]);
+                            maxFAR = Convert.ToDouble(row[2], CultureInfo.InvariantCulture);
                         }
                     }
                     else if (string.IsNullOrEmpty(zoningDistrict) || zoningDistrict == row[0])

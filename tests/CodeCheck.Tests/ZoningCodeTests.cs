@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel.Special;
 using Xunit;
@@ -30,6 +31,14 @@ namespace CodeCheck.Tests
             Assert.Equal(6.02, One(Solve("Get Max FAR", "ZD", "R8A", "Q", false), "FAR"));
             Assert.Equal(7.2, One(Solve("Get Max FAR", "ZD", "R8A", "O", "Mandatory Inclusionary Housing", "Q", true), "FAR"));
             Assert.Equal(6.02, One(Solve("Get Max FAR", "ZD", "R8A", "O", "Plaza Bonus", "Q", true), "FAR"));
+        }
+
+        [Fact]
+        public void MaxFARIsReadAlikeWhereACommaMarksDecimals()
+        {
+            var german = new Dictionary<string, string> { ["LC_ALL"] = "de_DE.UTF-8", ["LANG"] = "de_DE.UTF-8" };
+            Assert.Contains("FAR = 6.02", RunExample(german, "Get Max FAR", "ZD=R8A"));
+            Assert.Contains("FAR = 7.2", RunExample(german, "Get Max FAR", "ZD=R8A", "O=Mandatory Inclusionary Housing", "Q=true"));
         }
 
         [Fact]
