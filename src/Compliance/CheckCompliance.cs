@@ -60,11 +60,11 @@ namespace CodeCheck.Compliance
             double minCeilingHeight = 8;
             double allowableArea = 100;
 
-            string allowedStories = null;
             string maxBldgHeight = null;
+            string allowedStories = null;
 
-            DA.GetData(0, ref allowedStories);
-            DA.GetData(1, ref maxBldgHeight);
+            DA.GetData(0, ref maxBldgHeight);
+            DA.GetData(1, ref allowedStories);
             DA.GetData(2, ref minCeilingHeight);
             DA.GetData(3, ref allowableArea);
 
@@ -73,7 +73,7 @@ namespace CodeCheck.Compliance
                 // The assembly is loaded only to test that the Revit UI is present. On failure,
                 // the method returns before Helper is touched, because Helper's static fields read
                 // the active Revit application.
-                var RevitAPIUIAssembly = Assembly.Load("RevitAPIUI");
+                Assembly.Load("RevitAPIUI");
             }
             catch
             {
@@ -83,7 +83,7 @@ namespace CodeCheck.Compliance
 
             // Check levels
             var (reports, compliances, warnings, errors) =
-            Helper.CheckLevels(maxBldgHeight, allowedStories, minCeilingHeight);
+            Helper.CheckLevels(allowedStories, maxBldgHeight, minCeilingHeight);
 
             // Check floors
             var (floorReports, floorCompliances, floorWarnings, floorErrors) =

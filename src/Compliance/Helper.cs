@@ -36,23 +36,18 @@ namespace CodeCheck.Compliance
 
         public static string GetProjectAddress()
         {
-            BuiltInCategory category = BuiltInCategory.OST_ProjectInformation;
-
-            // Get all elements within the current Revit document in the stated category
-            var shapefileParams = new FilteredElementCollector(doc).OfCategory(category).ToElements();
+            // Get all elements within the current Revit document in the project information category
+            var projectInfoElements = new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_ProjectInformation).ToElements();
 
             // Both branches return, so only the first project-information element is ever read. An
             // empty collection falls through to the final return.
-            foreach (Element s in shapefileParams)
+            foreach (Element projectInfo in projectInfoElements)
             {
-                BuiltInParameter parameter = BuiltInParameter.PROJECT_ADDRESS;
-
-                Parameter addressParam = s.get_Parameter(parameter);
+                Parameter addressParam = projectInfo.get_Parameter(BuiltInParameter.PROJECT_ADDRESS);
 
                 if (addressParam != null && addressParam.HasValue)
                 {
-                    string p = addressParam.AsString();
-                    return "Project Address: " + p;
+                    return "Project Address: " + addressParam.AsString();
                 }
                 else
                     return "No project address available.";
