@@ -41,7 +41,7 @@ namespace CodeCheck.BuildingCode
             ListItems = new List<GH_ValueListItem>();
 
             // Create a list to store the added construction subtypes
-            List<string> types = new List<string>();
+            List<string> subtypes = new List<string>();
 
             // Read the construction data from the embedded resource
             using (var reader = new StringReader(Encoding.UTF8.GetString(Properties.Resources.AllowableBuildingHeight)))
@@ -50,22 +50,22 @@ namespace CodeCheck.BuildingCode
                 // Otherwise the index is -1 and the column lookup throws. Fields are split on bare
                 // commas, so values cannot contain commas.
                 var headers = reader.ReadLine().Split(',');
-                int workerIndex = Array.IndexOf(headers, "Construction Subtype");
+                int subtypeIndex = Array.IndexOf(headers, "Construction Subtype");
 
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
                     var columns = line.Split(',');
-                    string group = columns[workerIndex];
+                    string subtype = columns[subtypeIndex];
 
                     // Check if the construction subtype has already been added to the list
-                    if (!types.Contains(group))
+                    if (!subtypes.Contains(subtype))
                     {
                         // Add construction subtype to the list
-                        types.Add(group);
+                        subtypes.Add(subtype);
 
                         // Add construction subtype to the ValueList
-                        base.ListItems.Add(new GH_ValueListItem(group, "\"" + group + "\""));
+                        base.ListItems.Add(new GH_ValueListItem(subtype, "\"" + subtype + "\""));
                     }
                 }
             }

@@ -50,22 +50,22 @@ namespace CodeCheck.BuildingCode
                 // Otherwise the index is -1 and the column lookup throws. Fields are split on bare
                 // commas, so values cannot contain commas.
                 var headers = reader.ReadLine().Split(',');
-                int workerIndex = Array.IndexOf(headers, "Construction Type");
+                int typeIndex = Array.IndexOf(headers, "Construction Type");
 
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
                     var columns = line.Split(',');
-                    string group = columns[workerIndex];
+                    string type = columns[typeIndex];
 
                     // Check if the construction type has already been added to the list
-                    if (!types.Contains(group))
+                    if (!types.Contains(type))
                     {
                         // Add construction type to the list
-                        types.Add(group);
+                        types.Add(type);
 
                         // Add construction type to the ValueList
-                        base.ListItems.Add(new GH_ValueListItem(group, "\"" + group + "\""));
+                        base.ListItems.Add(new GH_ValueListItem(type, "\"" + type + "\""));
                     }
                 }
             }
