@@ -33,8 +33,8 @@ namespace CodeCheck.ZoningCode
             // what the list shows.
             ListItems = new List<GH_ValueListItem>();
             List<string> added = new List<string>();
-            string path = Encoding.UTF8.GetString(Properties.Resources.BuildingClasses);
-            using (StringReader reader = new StringReader(path))
+            string csv = Encoding.UTF8.GetString(Properties.Resources.BuildingClasses);
+            using (StringReader reader = new StringReader(csv))
             {
                 // The first CSV line is the header; a missing "Building Class" column gives index
                 // -1 and the row lookup throws.

@@ -57,9 +57,9 @@ namespace CodeCheck.ZoningCode
 
             // Stays 0 when no row matches the district.
             double maxFAR = 0;
-            List<string> notes = new List<string>();
-            string path = Encoding.UTF8.GetString(Properties.Resources.ZoningDistricts);
-            using (StringReader reader = new StringReader(path))
+            List<string> report = new List<string>();
+            string csv = Encoding.UTF8.GetString(Properties.Resources.ZoningDistricts);
+            using (StringReader reader = new StringReader(csv))
             {
                 string[] headers = reader.ReadLine().Split(',');
                 string line;
@@ -78,7 +78,7 @@ namespace CodeCheck.ZoningCode
                     // notes option; the last matching row wins.
                     if (zoningDistrict == row[0])
                     {
-                        notes.Add(JsonConvert.SerializeObject(values, Formatting.Indented));
+                        report.Add(JsonConvert.SerializeObject(values, Formatting.Indented));
                         // The qualifying FAR needs both the Qualifying flag and an exact
                         // notes-option match; otherwise the standard FAR is used.
                         if (qualifying && notesOption == row[4])
@@ -94,19 +94,19 @@ namespace CodeCheck.ZoningCode
                     {
                         if (string.IsNullOrEmpty(notesOption) || notesOption == row[4])
                         {
-                            notes.Add(JsonConvert.SerializeObject(values, Formatting.Indented));
+                            report.Add(JsonConvert.SerializeObject(values, Formatting.Indented));
                         }
                     }
                 }
             }
 
             // An empty report means no row matched, so a single message takes its place.
-            if (notes.Count == 0)
+            if (report.Count == 0)
             {
-                notes.Add("Failed to retrieve data.");
+                report.Add("Failed to retrieve data.");
             }
 
-            DA.SetDataList(0, notes);
+            DA.SetDataList(0, report);
             DA.SetData(1, maxFAR);
         }
         public override GH_Exposure Exposure => GH_Exposure.secondary;

@@ -32,8 +32,8 @@ namespace CodeCheck.ZoningCode
 
             ListItems = new List<GH_ValueListItem>();
             List<string> added = new List<string>();
-            string path = Encoding.UTF8.GetString(Properties.Resources.SpecialDistricts);
-            using (StringReader reader = new StringReader(path))
+            string csv = Encoding.UTF8.GetString(Properties.Resources.SpecialDistricts);
+            using (StringReader reader = new StringReader(csv))
             {
                 string[] headers = reader.ReadLine().Split(',');
                 // Both columns are looked up by header name; a missing header gives -1 and

@@ -32,8 +32,8 @@ namespace CodeCheck.ZoningCode
 
             ListItems = new List<GH_ValueListItem>();
             List<string> added = new List<string>();
-            string path = Encoding.UTF8.GetString(Properties.Resources.ZoningDistricts);
-            using (StringReader reader = new StringReader(path))
+            string csv = Encoding.UTF8.GetString(Properties.Resources.ZoningDistricts);
+            using (StringReader reader = new StringReader(csv))
             {
                 string[] headers = reader.ReadLine().Split(',');
                 int districtIndex = Array.IndexOf(headers, "District");
