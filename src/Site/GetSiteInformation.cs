@@ -119,7 +119,7 @@ namespace CodeCheck.Site
               // The header line is read only to skip it. Columns are read by fixed index: 3 is the
               // BBL, 4 to 7 are zoning districts, 8 and 9 are special districts, 10 to 12 are map
               // numbers, 13 is the commercial overlay, and 14 is the limited height district.
-              var header = reader.ReadLine().Split(',');
+              reader.ReadLine();
               string line;
 
               while ((line = reader.ReadLine()) != null)
@@ -136,7 +136,8 @@ namespace CodeCheck.Site
                   if (!string.IsNullOrEmpty(values[13])) { commercialOverlay = values[13]; }
                   // The scan stops at the first row that matches the BBL, whether or not the
                   // height column is set.
-                  if (!string.IsNullOrEmpty(values[14])) { limitedHeightDistrict = values[14]; break; } else { break; }
+                  if (!string.IsNullOrEmpty(values[14])) { limitedHeightDistrict = values[14]; }
+                  break;
                 }
               }
             }

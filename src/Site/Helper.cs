@@ -81,7 +81,7 @@ namespace CodeCheck.Site
               {
                 if (parsedData.TryGetValue("display", out var displayData))
                 {
-                  return (true, parsedData["display"].ToString());
+                  return (true, displayData.ToString());
                 }
                 else
                 {
