@@ -57,30 +57,30 @@ namespace CodeCheck.Model
                         "]";
 
 
-            (bool prompt1Success, object prompt1Response) = Helper.QueryMongoDB("Model Groups", query);
-            if (!prompt1Success)
+            (bool groupQuerySuccess, object groupQueryResponse) = Helper.QueryMongoDB("Model Groups", query);
+            if (!groupQuerySuccess)
             {
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, prompt1Response.ToString());
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, groupQueryResponse.ToString());
                 return;
             }
 
             // A single result arrives as a bare object, so it is wrapped in a list so that one or
             // many results are handled the same way.
-            List<object> prompt1ResponseList = prompt1Response is List<object> ? prompt1Response as List<object> : new List<object> { prompt1Response };
-            if (prompt1ResponseList.Count == 0)
+            List<object> groupQueryResponseList = groupQueryResponse as List<object> ?? new List<object> { groupQueryResponse };
+            if (groupQueryResponseList.Count == 0)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "No groups matching the given prompt were found.");
                 return;
             }
 
             DataTree<ModelGoo> modelGroups = new DataTree<ModelGoo>();
-            foreach (var prompt1ResponseObject in prompt1ResponseList)
+            foreach (var groupQueryResponseObject in groupQueryResponseList)
             {
                 // Each result is round-tripped through JSON to read its Group field as a list of
                 // model ID strings. A result with no Group key throws.
-                List<string> group = JsonConvert.DeserializeObject<Dictionary<string, List<string>>>(JsonConvert.SerializeObject(prompt1ResponseObject, Formatting.Indented))["Group"];
+                List<string> group = JsonConvert.DeserializeObject<Dictionary<string, List<string>>>(JsonConvert.SerializeObject(groupQueryResponseObject, Formatting.Indented))["Group"];
 
-                List<ModelGoo> ggModels = new List<ModelGoo>();
+                List<ModelGoo> modelGoos = new List<ModelGoo>();
                 foreach (string modelID in group)
                 {
                     // The ID is checked before it is spliced into the query text. One bad ID stops
@@ -97,40 +97,40 @@ namespace CodeCheck.Model
                             "{\"$match\": {\"_id\": ObjectId(\"" + modelID + "\")}}" +
                             "]";
 
-                    (bool prompt2Success, object prompt2Response) = Helper.QueryMongoDB("Models", query);
-                    if (!prompt2Success)
+                    (bool modelQuerySuccess, object modelQueryResponse) = Helper.QueryMongoDB("Models", query);
+                    if (!modelQuerySuccess)
                     {
-                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, prompt2Response.ToString());
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, modelQueryResponse.ToString());
                         return;
                     }
 
-                    List<object> prompt2ResponseList = prompt2Response is List<object> ? prompt2Response as List<object> : new List<object> { prompt2Response };
-                    if (prompt2ResponseList.Count == 0)
+                    List<object> modelQueryResponseList = modelQueryResponse as List<object> ?? new List<object> { modelQueryResponse };
+                    if (modelQueryResponseList.Count == 0)
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "No models matching the given prompt were found.");
                         return;
                     }
-                    else if (prompt2ResponseList.Count != 1)
+                    else if (modelQueryResponseList.Count != 1)
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "More than one match found.");
                         return;
                     }
 
-                    var prompt2ResponseObject = prompt2ResponseList[0];
+                    var modelQueryResponseObject = modelQueryResponseList[0];
                     // The model document is round-tripped through JSON to get the field names.
                     // Walls, Doors and Rooms must be JSON objects, or the casts throw.
-                    Dictionary<string, object> json = JsonConvert.DeserializeObject<Dictionary<string, object>>(JsonConvert.SerializeObject(prompt2ResponseObject, Formatting.Indented));
-                    var ggModel = new CodeCheck.Model.Model(json["Name"].ToString(),
-                                                            Convert.ToDouble(json["Total Area"]),
-                                                            Convert.ToDouble(json["Width"]),
-                                                            Convert.ToDouble(json["Depth"]),
-                                                            (JObject)json["Walls"],
-                                                            (JObject)json["Doors"],
-                                                            (JObject)json["Rooms"]);
-                    ggModels.Add(new ModelGoo(ggModel));
+                    Dictionary<string, object> json = JsonConvert.DeserializeObject<Dictionary<string, object>>(JsonConvert.SerializeObject(modelQueryResponseObject, Formatting.Indented));
+                    var model = new Model(json["Name"].ToString(),
+                                          Convert.ToDouble(json["Total Area"]),
+                                          Convert.ToDouble(json["Width"]),
+                                          Convert.ToDouble(json["Depth"]),
+                                          (JObject)json["Walls"],
+                                          (JObject)json["Doors"],
+                                          (JObject)json["Rooms"]);
+                    modelGoos.Add(new ModelGoo(model));
                 }
                 // Branch paths are {0}, {1}, … in the order the groups come back.
-                modelGroups.AddRange(ggModels, new GH_Path(modelGroups.BranchCount));
+                modelGroups.AddRange(modelGoos, new GH_Path(modelGroups.BranchCount));
             }
             
             DA.SetDataTree(0, modelGroups);

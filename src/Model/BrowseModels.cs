@@ -61,7 +61,7 @@ namespace CodeCheck.Model
             (bool promptSuccess, string query) = Helper.GetQuery(apiKey, prompt);
             if (!promptSuccess)
             {
-                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, query.ToString());
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, query);
                 return;
             }
 
@@ -74,29 +74,29 @@ namespace CodeCheck.Model
 
             // A single result arrives as a bare object, so it is wrapped in a list so that one or
             // many results are handled the same way.
-            List<object> queryResponseList = queryResponse is List<object> ? queryResponse as List<object> : new List<object> { queryResponse };
+            List<object> queryResponseList = queryResponse as List<object> ?? new List<object> { queryResponse };
             if (queryResponseList.Count == 0)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "No models matching the given prompt were found.");
                 return;
             }
 
-            List<ModelGoo> ggModels = new List<ModelGoo>();
+            List<ModelGoo> modelGoos = new List<ModelGoo>();
             foreach (var queryResponseObject in queryResponseList)
             {
                 // Each document must have the keys Name, Total Area, Width, Depth, Walls, Doors
                 // and Rooms. A missing key or a non-object Walls, Doors or Rooms throws.
                 Dictionary<string, object> json = JsonConvert.DeserializeObject<Dictionary<string, object>>(JsonConvert.SerializeObject(queryResponseObject, Formatting.Indented));
-                var ggModel = new CodeCheck.Model.Model(json["Name"].ToString(),
-                                                        Convert.ToDouble(json["Total Area"]),
-                                                        Convert.ToDouble(json["Width"]),
-                                                        Convert.ToDouble(json["Depth"]),
-                                                        (JObject)json["Walls"],
-                                                        (JObject)json["Doors"],
-                                                        (JObject)json["Rooms"]);
-                ggModels.Add(new ModelGoo(ggModel));
+                var model = new Model(json["Name"].ToString(),
+                                      Convert.ToDouble(json["Total Area"]),
+                                      Convert.ToDouble(json["Width"]),
+                                      Convert.ToDouble(json["Depth"]),
+                                      (JObject)json["Walls"],
+                                      (JObject)json["Doors"],
+                                      (JObject)json["Rooms"]);
+                modelGoos.Add(new ModelGoo(model));
             }
-            DA.SetDataList(0, ggModels);
+            DA.SetDataList(0, modelGoos);
         }
 
         public override GH_Exposure Exposure => GH_Exposure.secondary;

@@ -16,7 +16,7 @@ namespace CodeCheck.Model
     internal partial class Helper
     {
         public static readonly string subCategory = "0 : Model";
-        public static readonly string APIURL = "https://platform.openai.com/account/api-keys";
+        public static readonly string APIKeyURL = "https://platform.openai.com/account/api-keys";
 
         /// <summary>
         /// Returns success plus a message rather than throwing, so callers can turn either case
@@ -114,8 +114,7 @@ namespace CodeCheck.Model
         /// </summary>
         public static GH_Point GetPoint(List<double> coor)
         {
-            var geo = new Point3d(coor[0], coor[1], 0);
-            return new GH_Point { Value = geo };
+            return new GH_Point { Value = new Point3d(coor[0], coor[1], 0) };
         }
 
         /// <summary>
@@ -129,8 +128,7 @@ namespace CodeCheck.Model
             {
                 points3d.Add(new Point3d(coor[0], coor[1], 0));
             }
-            var crv = new GH_Curve{ Value = new PolylineCurve(points3d) };
-            return crv;
+            return new GH_Curve { Value = new PolylineCurve(points3d) };
         }
     }
 }

@@ -39,7 +39,7 @@ namespace CodeCheck.Model
                 return;
             }
 
-            var (opened, message) = Helper.OpenLink(Helper.APIURL);
+            var (opened, message) = Helper.OpenLink(Helper.APIKeyURL);
             if (!opened)
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, message);

@@ -25,8 +25,8 @@ namespace CodeCheck.Model
             }
             else
             {
-                var model = new Room(Value.Name, Value.Program, Value.Area, Value.Coordinates);
-                return new RoomGoo(model);
+                var room = new Room(Value.Name, Value.Program, Value.Area, Value.Coordinates);
+                return new RoomGoo(room);
             }
         }
 

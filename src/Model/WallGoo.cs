@@ -24,8 +24,8 @@ namespace CodeCheck.Model
             }
             else
             {
-                var model = new Wall(Value.Name, Value.Program, Value.Orientation, Value.Coordinates);
-                return new WallGoo(model);
+                var wall = new Wall(Value.Name, Value.Program, Value.Orientation, Value.Coordinates);
+                return new WallGoo(wall);
             }
         }
 
